@@ -232,7 +232,7 @@ public class BotController : MonoBehaviour {
 	
 	        }else {
 	            // jumpState was flipped after the last leap, so 1 means that leap was leap_left.
-	            string animName = jumpState[i]==1? "stop_left" : "stop_right";
+	            string animName = jumpState[(int) order[i] - 1]==1? "stop_left" : "stop_right";
 	            bots[(int) order[i] - 1].animation.Play(animName);
 	        }
 	

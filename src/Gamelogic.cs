@@ -329,7 +329,7 @@ public class Gamelogic : MonoBehaviour
         if ( row != null && !row.isChecked )
         {
             if ( currentDifficulty == -1 )
-                if ( ( row.tiles[0].type == Tile.Type.Normal ) && ( row.tiles[1].type == Tile.Type.Normal ) && ( row.tiles[2].type == Tile.Type.Normal ) && tutorialRow == null )
+                if ( ( row.tiles[0].type == eTileType.none ) && ( row.tiles[1].type == eTileType.none ) && ( row.tiles[2].type == eTileType.none ) && tutorialRow == null )
                     tutorialRow = mapGenerator.GetColoredRowDataAfterDistance( distance );
 
             if ( tutorialRow != null )
@@ -342,10 +342,10 @@ public class Gamelogic : MonoBehaviour
 
                     // The hint shows which side should swap to match the bot order to the target
                     // row.
-                    if ( tutorialRow.tiles[0].type != Tile.Type.Normal && tutorialRow.tiles[0].type != player.GetBotType( 0 ) )
+                    if ( tutorialRow.tiles[0].type != eTileType.none && tutorialRow.tiles[0].type != player.GetBotType( 0 ) )
                         CGame.menuLayer.hud.ShowTutorial( 1 );
 
-                    if ( tutorialRow.tiles[2].type != Tile.Type.Normal && tutorialRow.tiles[2].type != player.GetBotType( 2 ) )
+                    if ( tutorialRow.tiles[2].type != eTileType.none && tutorialRow.tiles[2].type != player.GetBotType( 2 ) )
                         CGame.menuLayer.hud.ShowTutorial( 2 );
                     else
                     {

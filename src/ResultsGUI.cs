@@ -123,6 +123,8 @@ public class ResultsGUI : GUIPopup
 		PluginManager.social.SubmitScore(eLeaderboard.Distance, (long)Gamelogic.instance.score);
 		if (!usedContinue)
 			PluginManager.social.SubmitScore(eLeaderboard.Distance_Hardcore, (long)Gamelogic.instance.score);
+		// The continue counted for this run only; the next run starts without one.
+		usedContinue = false;
 	}
 
 	void Update()

@@ -1,0 +1,7 @@
+public enum eGamelogicState
+{
+    Menu,
+    Ingame,
+    Pause,
+    Results
+}
