@@ -17,7 +17,7 @@ public class JobTests
 		Player.Start(true);
 
 		Assert.Equal(eGamelogicState.Menu, Logic.State);
-		Assert.Equal("(0.0, 4.0, 10.0)", Camera.main.transform.localPosition.ToString());
+		Assert.Equal("0.0 4.0 10.0", Player.Rounded(Camera.main.transform.localPosition));
 		Assert.All(Logic.player.bots, bot => Assert.True(bot.animation.IsPlaying("start")));
 		Assert.True(SoundManager.instance.musicSource.isPlaying);
 		Assert.Contains("buttons: btnOptions\n", Program.Describe() + "\n");
@@ -42,7 +42,7 @@ public class JobTests
 		Assert.Contains("lblDistance=\"0\"", Program.Describe());
 		Assert.Equal(1, User.PlayCount);
 		Player.Do("wait 2.1");
-		Assert.Equal("(0.0, 6.0, -8.3)", Camera.main.transform.localPosition.ToString());
+		Assert.Equal("0.0 6.0 -8.3", Player.Rounded(Camera.main.transform.localPosition));
 
 		Player.Start(true);
 		Player.Play();

@@ -42,6 +42,11 @@ static class Player
 		Do("wait 1.8", "tap btnPlay");
 	}
 
+	public static string Rounded(Vector3 v)
+	{
+		return string.Format("{0:0.0} {1:0.0} {2:0.0}", v.x, v.y, v.z);
+	}
+
 	public static string Lanes()
 	{
 		return string.Concat(Enumerable.Range(0, 3).Select(i => ".RGB"[(int)Logic.player.GetBotType(i)]));

@@ -39,7 +39,7 @@ public class RuleTests
 		Row second = map.GetRowAtDistance(8);
 		Assert.Same(second, map.GetRowAtDistance(11.9f));
 		Assert.Null(map.GetRowAtDistance(3.9f));
-		Assert.Equal("(2.0, 0.0, 8.0)", second.tiles[2].transform.position.ToString());
+		Assert.Equal("2.0 0.0 8.0", Player.Rounded(second.tiles[2].transform.position));
 
 		// A new difficulty starts a sample of its own right after the rows already laid.
 		Player.Play();

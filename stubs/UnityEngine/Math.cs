@@ -38,8 +38,6 @@ namespace UnityEngine
 		}
 
 		static float Length(Vector3 v) { return (float)Math.Sqrt(v.x * v.x + v.y * v.y + v.z * v.z); }
-
-		public override string ToString() { return string.Format("({0:0.0}, {1:0.0}, {2:0.0})", x, y, z); }
 	}
 
 	public struct Quaternion
@@ -140,9 +138,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random generator = new System.Random();
-
-		public static int seed { set { generator = new System.Random(value); } }
+		static readonly System.Random generator = new System.Random();
 
 		/// <summary>
 		/// max is excluded.
