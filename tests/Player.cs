@@ -84,6 +84,8 @@ static class Player
 	{
 		Until(() =>
 		{
+			if (condition())
+				return true;
 			Row row = Logic.mapGenerator.GetColoredRowDataAfterDistance(Logic.distance);
 			if (Logic.State == eGamelogicState.Ingame && Logic.swapTo == 0 && row != null && Logic.player.IsMatchPattern(row) != fit)
 				Do(!fit || SwapsNeeded(Swap(Lanes(), 0), row, 2) <= SwapsNeeded(Swap(Lanes(), 1), row, 2) ? "tap btnSwapLeft" : "tap btnSwapRight");
