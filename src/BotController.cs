@@ -93,6 +93,11 @@ public class BotController : MonoBehaviour {
 	
 		float t = 0;
 		while(t <= 1.0f){
+			// SetDefaultOrder clears all flags, which stops a running swap here before it moves
+			// the bots again.
+			if(!isSwapping[0] && !isSwapping[1] && !isSwapping[2]) {
+				yield break; //die = no more swap
+			}
 			Vector3 locPos = bot1.transform.localPosition;
 			locPos.x = Mathf.Lerp(pos0, pos1, t);
 			bot1.transform.localPosition = locPos;
@@ -102,11 +107,6 @@ public class BotController : MonoBehaviour {
 			bot2.transform.localPosition = locPos;			
 			
 			t += swapSpeed * Time.deltaTime;
-			// SetDefaultOrder clears all flags, which stops a running swap here before the final
-			// snap.
-			if(!isSwapping[0] && !isSwapping[1] && !isSwapping[2]) {
-				yield break; //die = no more swap
-			}
 			yield return 0;
 		}
 	    Vector3 pos1_ = bot1.transform.localPosition;

@@ -294,7 +294,7 @@ public class Gamelogic : MonoBehaviour
         // before landing.
         if ( lastJumpDelta > MapGenerator.ROW_LENGTH * 0.25f )
         {
-            if ( 2 == UnityEngine.Random.Range( 0, 100 ) )
+            if ( swapTo != 0 && 2 == UnityEngine.Random.Range( 0, 100 ) )
             {
                 PluginManager.analytics.TrackEvent(
                     eEvent.bot_swapped_randomly,

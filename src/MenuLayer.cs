@@ -16,8 +16,8 @@ public class MenuLayer : MonoBehaviour {
 		CloseMainMenuGUI();
 
 		mainMenuGUI = Instantiate(p_MainMenuGUI) as MainMenuGUI;				
-		mainMenuGUI.transform.localPosition = new Vector3(0f, 0f, -1f);
 		mainMenuGUI.transform.parent = transform;
+		mainMenuGUI.transform.localPosition = new Vector3(0f, 0f, -1f);
 	}
 
 	public void CloseMainMenuGUI()
@@ -37,8 +37,8 @@ public class MenuLayer : MonoBehaviour {
 		else
 		{
 			hud = Instantiate(p_HUD) as HUD;				
-			hud.transform.localPosition = new Vector3(0f, 0f, -1f);
 			hud.transform.parent = transform;
+			hud.transform.localPosition = new Vector3(0f, 0f, -1f);
 		}
 	}
 

@@ -153,6 +153,14 @@ public class JobTests
 		Player.Do("tap btnPause", "tap btn_menu");
 		Assert.Equal(eGamelogicState.Menu, Logic.State);
 		Assert.Contains("btnOptions", Program.Describe());
+
+		// Back to the menu in the middle of a swap: the robots stand in their own lanes.
+		Player.Play();
+		Player.Do("wait 3.1");
+		Player.JustPastRow();
+		Player.Do("tap btnSwapLeft", "tap btnPause", "tap btn_menu", "wait 1");
+		Assert.Equal("RGB", Player.Lanes());
+		Assert.Equal(new[] { -2f, 0, 2f }, Logic.player.bots.Select(b => b.transform.localPosition.x));
 	}
 
 	[Fact]
