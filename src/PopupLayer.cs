@@ -21,8 +21,8 @@ public class PopupLayer : MonoBehaviour {
 		ClosePauseGUI();
 
 		pauseGUI = Instantiate(p_PauseGUI) as PauseGUI;
-		pauseGUI.transform.localPosition = new Vector3(0f, 0f, -1f);
 		pauseGUI.transform.parent = transform;
+		pauseGUI.transform.localPosition = new Vector3(0f, 0f, -1f);
 		pauseGUI.Init();
 	}
 
@@ -52,8 +52,8 @@ public class PopupLayer : MonoBehaviour {
 		CloseResultsGUI();
 
 		resultsGUI = Instantiate(p_ResultsGUI) as ResultsGUI;
-		resultsGUI.transform.localPosition = new Vector3(0f, 0f, -1f);
 		resultsGUI.transform.parent = transform;
+		resultsGUI.transform.localPosition = new Vector3(0f, 0f, -1f);
 		resultsGUI.Init(results);
 	}
 
@@ -72,8 +72,8 @@ public class PopupLayer : MonoBehaviour {
 		CloseOptionsGUI();
 
 		options = Instantiate(p_Options) as Options;
-		options.transform.localPosition = new Vector3(0f, 0f, -1f);
 		options.transform.parent = transform;
+		options.transform.localPosition = new Vector3(0f, 0f, -1f);
 	}
 
 	public void CloseOptionsGUI()
