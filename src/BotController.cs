@@ -157,7 +157,7 @@ public class BotController : MonoBehaviour {
 	//in menu
 	public void PlayMenuStartAnim(){
 		foreach(GameObject b in bots) {
-			b.animation["start"].speed = 0.95f * 1;
+			b.animation["start"].speed = 0.95f;
 			b.animation.Play("start");
 		}
 		

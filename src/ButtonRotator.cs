@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 
@@ -7,8 +6,8 @@ public class ButtonRotator : MonoBehaviour
 	private void Awake()
 	{
 		// Starting at a random point in the clip keeps several rotators from turning in step.
-		this.animation["ButtonRotatorAnim"].time = UnityEngine.Random.Range(0f, this.animation["ButtonRotatorAnim"].length);
+		animation["ButtonRotatorAnim"].time = Random.Range(0f, animation["ButtonRotatorAnim"].length);
 
-		this.animation.Play();
+		animation.Play();
 	}
 }

@@ -29,8 +29,7 @@ public class FloatingCube : UnityUpdatableObject
 
     void Init()
     {
-		Vector3 pos; 
-		pos = new Vector3();
+		Vector3 pos = new Vector3();
 
         pos.x = Random.Range( 5.0f, 30.0f ) * Mathf.Sign( Random.value - 0.5f );
         pos.y = Random.Range( -10.0f, 30.0f );

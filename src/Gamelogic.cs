@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using System.Linq;
 
 /// <summary>
 /// Central game state machine; setting State swaps the per-frame update method and resets the
@@ -78,9 +77,9 @@ public class Gamelogic : MonoBehaviour
 					
 					// Parks indicators far behind the track so they are out of view.
 					gameOverTileIndicators[0].transform.position = 
-						stageIndicator[0].position = new Vector3(0,0,-10000)+Vector3.zero;
+						stageIndicator[0].position = new Vector3(0,0,-10000);
 					gameOverTileIndicators[2].transform.position = 
-						stageIndicator[1].position = gameOverTileIndicators[1].transform.position = new Vector3(0,0,-10000)+Vector3.zero;
+						stageIndicator[1].position = gameOverTileIndicators[1].transform.position = new Vector3(0,0,-10000);
 
                     swapTo = 0;
 
@@ -268,9 +267,9 @@ public class Gamelogic : MonoBehaviour
                 isSwiping = false;
 
                 if ( Input.mousePosition.x < Screen.width * 0.5f )
-                    this.swapTo = -1;
+                    swapTo = -1;
                 else
-                    this.swapTo = 1;
+                    swapTo = 1;
             }
         }
 
@@ -294,7 +293,7 @@ public class Gamelogic : MonoBehaviour
         // before landing.
         if ( lastJumpDelta > MapGenerator.ROW_LENGTH * 0.25f )
         {
-            if ( swapTo != 0 && 2 == UnityEngine.Random.Range( 0, 100 ) )
+            if ( swapTo != 0 && 2 == Random.Range( 0, 100 ) )
             {
                 PluginManager.analytics.TrackEvent(
                     eEvent.bot_swapped_randomly,

@@ -154,7 +154,7 @@ public class HUD : GUILayer
 
 				Gamelogic.instance.swapTo = 1;
 
-				if (UnityEngine.Random.Range(0, 100) == 2)
+				if (Random.Range(0, 100) == 2)
 					PluginManager.analytics.TrackEvent(eEvent.tap, new Dictionary<string, string> { { "type", "tap" } }, false);
 
 				break;

@@ -52,7 +52,6 @@ public class Options : GUILayer
 	private void PositionThis()
 	{
 		float screenWidth = GfxSettings.Instance().GetScreenWidth() * 0.5f;
-		float screenHeight = GfxSettings.Instance().GetScreenHeight() * 0.5f;
 
 		// Sound buttons go a quarter width left of centre, music a quarter right; on a 1080-wide
 		// screen x is -270 and 270. y and z keep their prefab values.

@@ -29,7 +29,6 @@ public class PauseGUI : GUIPopup
 	private void PositionThis()
 	{
 		float screenWidth = GfxSettings.Instance().GetScreenWidth() / 2;
-		float screenHeight = GfxSettings.Instance().GetScreenHeight() / 2;
 
 		// Menu goes a quarter width left of centre, resume a quarter right.
 		Vector3 pos = btn_menu.transform.localPosition;

@@ -120,9 +120,9 @@ public class ResultsGUI : GUIPopup
 
 		// The score always goes to the Distance board; the hardcore board only when no continue
 		// was used.
-		PluginManager.social.SubmitScore(eLeaderboard.Distance, (long)Gamelogic.instance.score);
+		PluginManager.social.SubmitScore(eLeaderboard.Distance, Gamelogic.instance.score);
 		if (!usedContinue)
-			PluginManager.social.SubmitScore(eLeaderboard.Distance_Hardcore, (long)Gamelogic.instance.score);
+			PluginManager.social.SubmitScore(eLeaderboard.Distance_Hardcore, Gamelogic.instance.score);
 		// The continue counted for this run only; the next run starts without one.
 		usedContinue = false;
 	}
@@ -200,7 +200,7 @@ public class ResultsGUI : GUIPopup
 		Gamelogic.instance.ContinueFromLastStage();
 		PluginManager.analytics.TrackEvent(eEvent.contpurchased, new Dictionary<string, string> { { "playcount", User.PlayCount.ToString() } }, false);
 
-		ResultsGUI.usedContinue = true;
+		usedContinue = true;
 	}
 
 	void OnDestroy()
