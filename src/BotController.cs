@@ -109,12 +109,12 @@ public class BotController : MonoBehaviour {
 			t += swapSpeed * Time.deltaTime;
 			yield return 0;
 		}
-	    Vector3 pos1_ = bot1.transform.localPosition;
-	    pos1_.x = pos1;
-	    bot1.transform.localPosition = pos1_;
-	    Vector3 pos2_ = bot2.transform.localPosition;
-	    pos2_.x = pos0;
-	    bot2.transform.localPosition = pos2_;		
+	    Vector3 bot1Pos = bot1.transform.localPosition;
+	    bot1Pos.x = pos1;
+	    bot1.transform.localPosition = bot1Pos;
+	    Vector3 bot2Pos = bot2.transform.localPosition;
+	    bot2Pos.x = pos0;
+	    bot2.transform.localPosition = bot2Pos;		
 		
 		// Both swaps use lane 1, so only one can run at a time and clearing all three is enough.
 		isSwapping[0] = isSwapping[1] = isSwapping[2] = false;
