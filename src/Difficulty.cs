@@ -6,7 +6,7 @@ public class Difficulty
     /// <summary>
     /// Sample list to choose from.
     /// </summary>
-    public List<Sample> samples; // Sample list to choose from
-    public int length; // Amount of rows in difficultly
+    public List<Sample> samples;
+    public int length; // Amount of rows in difficulty
     public float speed; // Speed of character
 }

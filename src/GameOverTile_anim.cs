@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Game over tile_anim.
+/// Flashes the wrong-tile indicator where a robot met the wrong colour.
 /// </summary>
 public class GameOverTile_anim : MonoBehaviour {
 
