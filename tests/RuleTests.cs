@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules the jobs rest on: the track's rows, sound and music settings, and the music's bands.
+/// The rules the features rest on: the track's rows, sound and music settings, and the music's bands.
 /// </summary>
 public class RuleTests
 {

@@ -5,9 +5,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test a job, each played from the start.
+/// One test for each thing the game offers, each played from the start.
 /// </summary>
-public class JobTests
+public class FeatureTests
 {
 	static Gamelogic Logic { get { return Gamelogic.instance; } }
 
@@ -102,7 +102,7 @@ public class JobTests
 
 		Assert.Contains("lblStage=\"STAGE 2\"", Program.Describe());
 		Assert.Contains("[sound] plays Game_CheckPoint", Player.Output.ToString());
-		Assert.Contains(Logic.stageIndicator, marker => Math.Abs(marker.position.z - (Logic.distance + 20 * MapGenerator.ROW_LENGTH)) < 0.01f);
+		Assert.Contains(Logic.stageIndicator, marker => Math.Abs(marker.position.z - (Logic.distance + Logic.mapGenerator.GetDifficulty(2).length * MapGenerator.ROW_LENGTH)) < 0.01f);
 		Player.AutoPlayUntil(() => Logic.speed > 6.5f);
 		Assert.True(SoundManager.instance.musicSource.pitch > 1.05f);
 	}
@@ -160,7 +160,7 @@ public class JobTests
 		Player.JustPastRow();
 		Player.Do("tap btnSwapLeft", "tap btnPause", "tap btn_menu", "wait 1");
 		Assert.Equal("RGB", Player.Lanes());
-		Assert.Equal(new[] { -2f, 0, 2f }, Logic.player.bots.Select(b => b.transform.localPosition.x));
+		Assert.Equal(new[] { -MapGenerator.COLUMN_DISTANCE, 0, MapGenerator.COLUMN_DISTANCE }, Logic.player.bots.Select(b => b.transform.localPosition.x));
 	}
 
 	[Fact]
@@ -268,7 +268,7 @@ public class JobTests
 		Player.Play();
 		Player.Until(() => Logic.score == 1);
 		Row first = Logic.mapGenerator.GetRowAtDistance(Logic.distance);
-		Assert.InRange(Logic.recordIndicator.transform.position.z - (first.distance + 4 * MapGenerator.ROW_LENGTH), 0, 0.5f);
+		Assert.InRange(Logic.recordIndicator.transform.position.z - (first.distance + User.Best * MapGenerator.ROW_LENGTH), 0, 0.5f);
 
 		Player.Until(() => Logic.score == 5);
 		Assert.Contains("[sound] plays Game_Highscore", Player.Output.ToString());
