@@ -80,7 +80,7 @@ public class MapGenerator : MonoBehaviour
             Row row = new Row();
             row.distance = nextRowDistance;
             nextRowDistance += ROW_LENGTH;
-            for ( int lane = 0; lane < 3; lane++ )
+            for ( int lane = 0; lane < row.tiles.Length; lane++ )
             {
                 Tile tile = Instantiate( p_Tile ) as Tile;
                 tile.transform.parent = transform;
